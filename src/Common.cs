@@ -1245,7 +1245,7 @@ public class Common : MonoBehaviour {
 		Ray ray = new Ray (new Vector3 (pos.x, pos.y + 0.1f, pos.z), Vector3.down);
 		
 		if (Physics.Raycast (ray, out hit, 1000, layerMask)) {
-			return pos.y - hit.distance;	
+			return ray.origin.y - hit.distance;
 		}
 		return -99999.0f;
 	}

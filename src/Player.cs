@@ -1,0 +1,6 @@
+public class Player : GameObj {
+	public static Player GetMyPlayer ()
+	{
+		return (Player)MapManager.objectMap [Common.getMyPlayerID ()];
+	}
+}

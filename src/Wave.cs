@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Wave : MonoBehaviour {
+	public static int blockWaveFrame;
+}
