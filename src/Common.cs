@@ -1348,9 +1348,9 @@ public class Common : MonoBehaviour {
 				if (parts.Length < 3)
 					continue;
 				string objID = parts [0];
-				string name = parts [1];
+				string name = System.Uri.UnescapeDataString (string.Join ("_", parts, 1, parts.Length - 2));
 				int skinID;
-				if (!int.TryParse (parts [2], out skinID))
+				if (!int.TryParse (parts [parts.Length - 1], out skinID))
 					continue;
 				MapManager.GetInstance ().spawnPlayer (objID, name, skinID);
 			}
@@ -1386,7 +1386,7 @@ public class Common : MonoBehaviour {
 			if (player != null) {
 				if (playerStr.Length > 0)
 					playerStr += ",";
-				playerStr += id +"_" + player.nickName + "_" + player.skinID;
+				playerStr += id +"_" + System.Uri.EscapeDataString (player.nickName) + "_" + player.skinID;
 			}
 		}
 		

@@ -217,7 +217,7 @@ public class CommonTests {
 		Peer peer = common.gameObject.AddComponent<Peer> ();
 		PhotonNetwork.playerList = new[] { PhotonNetwork.player, new PhotonPlayer (2, "Ann") };
 		GameObj ann = Obj ("p2");
-		ann.nickName = "Ann";
+		ann.nickName = "Ann_Lee, Jr";
 		ann.skinID = 3;
 		GameObj enemy = Obj ("e1");
 		MapManager.deadMap ["e1"] = true;
@@ -245,7 +245,7 @@ public class CommonTests {
 		Assert.Equal (5f, MapManager.defaultSpawnPos.x);
 		Assert.Equal (1f, MyCamera.getInstance ().transform.position.y);
 		Player p2 = Assert.IsType<Player> (MapManager.objectMap ["p2"]);
-		Assert.Equal ("Ann", p2.nickName);
+		Assert.Equal ("Ann_Lee, Jr", p2.nickName);
 		Assert.Equal (3, p2.skinID);
 		Assert.Same (map.transform, p2.transform.parent);
 		Assert.True (MapManager.deadMap.ContainsKey ("e1"));
