@@ -1595,56 +1595,56 @@ public class Common : MonoBehaviour {
                         Vector3 vel, float dirX, float dirZ, float hp, int rndID, string targetID, int spawnID, int level)
 	{
 		// this is important to identify who is sending / who controls the object
-		GameObj obj1 = (GameObj)MapManager.objectMap [objectID];
-		if (obj1 != null) 
-			obj1.ownerID = senderID;
+		GameObj obj = (GameObj)MapManager.objectMap [objectID];
+		if (obj != null) 
+			obj.ownerID = senderID;
 
 		if (senderID == getMyPlayerID ())
 			return;
 
-		if (obj1 && obj1.lockStateFrame > FrameCount ())
+		if (obj && obj.lockStateFrame > FrameCount ())
 			return;
 
-		if (!obj1)
+		if (!obj)
 			return;
 
 
 		if (state == GameObj.S_THROW) {
-			GameObj target1 = null;
-			if (obj1.grabbedID != null)
-				target1 = (GameObj)MapManager.objectMap [obj1.grabbedID];
-			if (target1)
-				print ("receiveAction " + target1.hp + " " + target1.name);
+			GameObj target = null;
+			if (obj.grabbedID != null)
+				target = (GameObj)MapManager.objectMap [obj.grabbedID];
+			if (target)
+				print ("receiveAction " + target.hp + " " + target.name);
 		}
 
-		obj1.transform.position = obj1.pos = pos;
-		obj1.transform.localEulerAngles = euler;
-		obj1.dirX = dirX;
-		obj1.dirZ = dirZ;
-		obj1.hurtPos = obj1.transform.position + obj1.transform.forward + obj1.transform.up * 1.5f;
+		obj.transform.position = obj.pos = pos;
+		obj.transform.localEulerAngles = euler;
+		obj.dirX = dirX;
+		obj.dirZ = dirZ;
+		obj.hurtPos = obj.transform.position + obj.transform.forward + obj.transform.up * 1.5f;
 
-		if (obj1.level != level){
-			obj1.level = level;
+		if (obj.level != level){
+			obj.level = level;
 		}
-		obj1.rndID = rndID;
-		obj1.spawnID = spawnID;
+		obj.rndID = rndID;
+		obj.spawnID = spawnID;
 
-		if (obj1.teamID >= 20) {
-			if (obj1.hp > hp)
-				obj1.hp = hp;
+		if (obj.teamID >= 20) {
+			if (obj.hp > hp)
+				obj.hp = hp;
 
-			obj1.ownerID = senderID;
+			obj.ownerID = senderID;
 
 			if(targetID != null){
-				obj1.targetID = targetID;
-				obj1.targetObj = (GameObj)MapManager.objectMap [targetID];
+				obj.targetID = targetID;
+				obj.targetObj = (GameObj)MapManager.objectMap [targetID];
 			}
 		}else {
-			obj1.hp = hp;
+			obj.hp = hp;
 		}
 
-		obj1.setState (state);
-		obj1.vel = vel;
+		obj.setState (state);
+		obj.vel = vel;
 	}
 
 	public void sendAction (GameObj obj, int state)
