@@ -1190,8 +1190,7 @@ public class Common : MonoBehaviour {
 	public static int Rnd (int range)
 	{
 		rndID = (rndID + 1) % 1000;
-		int value = (int)(rndList [rndID] * range);
-		return value;
+		return (int)(rndList [rndID] * range);
 	}
     
 	public static float Rnd (float range)
@@ -1204,8 +1203,7 @@ public class Common : MonoBehaviour {
 	public static int Rnd (int range, GameObj obj)
 	{
 		obj.rndID = (obj.rndID + 1) % 1000;
-		int value = (int)(rndList [obj.rndID] * range);
-		return value;
+		return (int)(rndList [obj.rndID] * range);
 	}
 	
 	public static float Rnd (float range, GameObj obj)
@@ -1223,15 +1221,13 @@ public class Common : MonoBehaviour {
 	public static float getDist3 (Vector3 vel)
 	{
 		float dist = getDist (vel.x, vel.z);
-		float a = getDist (dist, vel.y);
-		return a;
+		return getDist (dist, vel.y);
 	}
 
 	public static float getDist3 (Vector3 pos1, Vector3 pos2)
 	{
 		float dist = getDist (pos1.x - pos2.x, pos1.z - pos2.z);
-		float dist2 = getDist (dist, pos1.y - pos2.y);
-		return dist2;
+		return getDist (dist, pos1.y - pos2.y);
 	}
 	
 	public static float getDist (float distX, float distY)
@@ -1668,8 +1664,7 @@ public class Common : MonoBehaviour {
 	}
 
 	public static double getTimeSec(){
-		double ms = System.DateTime.Now.Subtract(System.DateTime.MinValue).TotalSeconds;
-		return ms;
+		return System.DateTime.Now.Subtract(System.DateTime.MinValue).TotalSeconds;
 	} 
 
 
@@ -1681,7 +1676,7 @@ public class Common : MonoBehaviour {
 	public static void ScheduleNotification(int delayInSeconds, string msg){
 		Debug.Log ("ScheduleNotification" + delayInSeconds + msg);
 
-		LocalNotification.SendNotification (1, (long)delayInSeconds, ScriptLocalization.Get("SMASH CLUB"), msg, new Color32(0xff, 0x44, 0x44, 255), 
+		LocalNotification.SendNotification (1, delayInSeconds, ScriptLocalization.Get("SMASH CLUB"), msg, new Color32(0xff, 0x44, 0x44, 255), 
 		                                    true, true, true, "app_icon", LocalNotification.NotificationExecuteMode.Inexact);
 	}
 
