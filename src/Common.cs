@@ -1468,8 +1468,7 @@ public class Common : MonoBehaviour {
 	{
 		Player p = Player.GetMyPlayer ();
 		
-		Bounds zone;
-		zone = new Bounds ();
+		Bounds zone = new Bounds ();
 		zone.SetMinMax (min, max);
 		bool inZone = false;
 		if (Mathf.Abs (p.pos.x - zone.center.x) < zone.extents.x) {
@@ -1537,8 +1536,8 @@ public class Common : MonoBehaviour {
 			return;
 		
 		PhotonView pView = PhotonView.Get (common);
-		Transform r = obj.transform.parent;
-		GameObj body = r.GetComponent<GameObj> ();
+		Transform parent = obj.transform.parent;
+		GameObj body = parent.GetComponent<GameObj> ();
 
 		pView.RPC ("receiveGrab", PhotonTargets.All, getMyPlayerID (), obj.objectID, grabbedID, obj.grabAnim, obj.transform.position, 
 			obj.transform.localEulerAngles, obj.dirX, obj.dirZ, grabbed.hp, obj.state, grabbed.state);
